@@ -50,32 +50,24 @@ internal partial class Module1
     [SuppressUnmanagedCodeSecurityAttribute]
     public static extern unsafe void* EncodePointer(void* _Ptr);
 
-    [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static extern unsafe void delete(void* p0, ulong p1);
+    internal static unsafe void delete(void* p0, ulong p1) => NativeMemory.Free(p0);
 
-    [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static extern unsafe void NativeDeallocateSized(void* p0, ulong p1);
+    internal static unsafe void NativeDeallocateSized(void* p0, ulong p1) => NativeMemory.Free(p0);
 
-    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    [DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static extern unsafe double WaveFieldGetValue(WaveFieldLib.WaveField* p0);
+    internal static unsafe double WaveFieldGetValue(WaveFieldLib.WaveField* p0) => GetAbsoluteAverage(p0);
 
-    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    [DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static extern unsafe WaveFieldLib.WaveField* WaveFieldAt(WaveFieldLib.WaveField* p0, double p1, double p2);
+    internal static unsafe WaveFieldLib.WaveField* WaveFieldAt(WaveFieldLib.WaveField* p0, double p1, double p2) => ScaledFft(p0, p1, p2);
 
-    [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static extern unsafe void NativeFreeRaw(void* p0);
+    internal static unsafe void NativeFreeRaw(void* p0) => NativeMemory.Free(p0);
 
-    [DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImplAttribute(MethodImplOptions.Unmanaged)]
+    /// <summary>C run-time exit cleanup: flushes every C stream.</summary>
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static extern void _cexit();
+    internal static void _cexit() => CFlush(IntPtr.Zero);
 
     internal static unsafe void delete(void* A_0, void* A_1, h.__clr_placement_new_t A_2)
     {}

@@ -8,6 +8,18 @@ namespace Wfl
     /// </summary>
     public unsafe class Complex : IDisposable
     {
+        public Complex(float r, float i)
+        {
+            this._complex = (global::WaveFieldLib.Complex*)global::Module1.@new(8);
+            this.Comp(r, i);
+        }
+
+        public Complex()
+        {
+            this._complex = (global::WaveFieldLib.Complex*)global::Module1.@new(8);
+            this.Comp();
+        }
+
         public double Real
         {
             get
@@ -130,7 +142,7 @@ namespace Wfl
 
         public static Complex operator *(Complex lhs, double rhs)
         {
-            global::Module1.ku(lhs._complex, rhs);
+            global::Module1.kt(lhs._complex, rhs);
             return lhs;
         }
 

@@ -3,13 +3,27 @@ using System;
 namespace Wfl
 {
     /// <summary>
-    /// Adds a shifted-Fresnel descriptor pointer beside the inherited FFT one; no constructor here
-    /// sets _sfpd, so it stays null unless set elsewhere.
+    /// Adds a shifted-Fresnel descriptor pointer beside the inherited FFT one; the constructors take
+    /// the parameters of the two IsCompatibleWith overloads.
     /// </summary>
     [global::System.Reflection.DefaultMember("Item")]
     public unsafe class ShiftedFresnelPropDescriptor : ScaledFftDescriptor
     {
         internal global::WaveFieldLib.ShiftedFresnelPropDescriptor* _sfpd = null;
+
+        public ShiftedFresnelPropDescriptor(double distance, double destPx, double destPy, WaveField source)
+        {
+            var memory = (global::WaveFieldLib.ShiftedFresnelPropDescriptor*)global::Module1.@new(192);
+            this._sfpd = global::Module1.ConstructShiftedFresnelPropDescriptor(memory, distance, destPx, destPy, source._wavefield);
+            global::System.GC.KeepAlive(this);
+        }
+
+        public ShiftedFresnelPropDescriptor(double distance, double destPx, double destPy, double sourcePx, double sourcePy, double wavelength, int nx, int ny)
+        {
+            var memory = (global::WaveFieldLib.ShiftedFresnelPropDescriptor*)global::Module1.@new(192);
+            this._sfpd = global::Module1.ConstructShiftedFresnelPropDescriptor(memory, distance, destPx, destPy, sourcePx, sourcePy, wavelength, nx, ny);
+            global::System.GC.KeepAlive(this);
+        }
         
 
         private void Delete()

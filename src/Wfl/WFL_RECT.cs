@@ -4,7 +4,7 @@ namespace Wfl
 {
     /// <summary>
     /// Owns a 16-byte native rectangle; the public left, top, right and bottom fields are separate
-    /// managed copies, and the constructors never write them.
+    /// managed copies of the values it was constructed with.
     /// </summary>
     public unsafe class WFL_RECT : IDisposable
     {
@@ -40,6 +40,10 @@ namespace Wfl
                 }
             }
             this._wflrect = rect;
+            this.left = _left;
+            this.top = _top;
+            this.right = _right;
+            this.bottom = _bottom;
             global::System.GC.KeepAlive(this);
         }
 

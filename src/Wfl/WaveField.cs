@@ -82,6 +82,15 @@ namespace Wfl
             this._fieldparam = null;
         }
 
+        /// <summary>A field of the library defaults; its FieldParam and Plane parts point into it.</summary>
+        public unsafe WaveField()
+        {
+            WaveFieldLib.WaveField* field = (WaveFieldLib.WaveField*)Module1.@new(0xb0L);
+            this._wavefield = Module1.ConstructWaveField(field);
+            this._fieldparam = (WaveFieldLib.FieldParam*)field;
+            this._plane = (WaveFieldLib.Plane*)field;
+        }
+
         public unsafe void SetReuseMemory(int m)
         {
             Module1.yz(this._wavefield, m);
@@ -357,7 +366,7 @@ namespace Wfl
 
         public unsafe WaveField SetConstWinReal(double rl)
         {
-            Module1.xu(this._wavefield, rl);
+            Module1.SetConstWinReal(this._wavefield, rl);
             GC.KeepAlive(this);
             return this;
         }

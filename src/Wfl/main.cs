@@ -1082,6 +1082,18 @@ namespace Wfl
     public class SFrequency : global::Wfl.Vector
     {
         internal unsafe WaveFieldLib.SFrequency* _sfrequency;
+
+        /// <summary>
+        /// The spatial frequency (u, v, w) of a plane wave of the wavelength; w follows from
+        /// u^2 + v^2 + w^2 = 1/wavelength^2. X, Y, Z read u, v, w.
+        /// </summary>
+        public unsafe SFrequency(double u, double v, double wavelength) : base((WaveFieldLib.Vector*)null)
+        {
+            WaveFieldLib.SFrequency* memory = (WaveFieldLib.SFrequency*)global::Module1.@new(32);
+            _sfrequency = global::Module1.ConstructSFrequency(memory, u, v, wavelength);
+            _vector = (WaveFieldLib.Vector*)_sfrequency;
+            global::System.GC.KeepAlive(this);
+        }
         
         private void coco_dtor()
         {

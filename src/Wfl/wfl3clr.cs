@@ -76,6 +76,9 @@ namespace Wfl{
                 GC.KeepAlive(this);
             }
         }
+        /// <summary>For WaveField, which points the parameters into its own memory.</summary>
+        protected FieldParam(){
+        }
         public FieldParam(FieldParam fp){
             bool constructed=false;
             try{
@@ -96,6 +99,7 @@ namespace Wfl{
                     }
                 }
                 this._fieldparam=native;
+                this._plane=(WaveFieldLib.Plane*)native;
                 GC.KeepAlive(this);
                 constructed=true;
             } finally{
@@ -149,9 +153,7 @@ namespace Wfl{
         }
         public static double DefaultPy{
             get{ return Module1.ob(); }
-            // This setter calls the same native function as DefaultPx, so setting DefaultPy goes
-            // through the Px setter.
-            set{ Module1.nz(value); }
+            set{ Module1.SetDefaultPy(value); }
         }
         /// <summary>
         /// The count is a long, so products of large grid sizes do not overflow an int.
