@@ -5,36 +5,6 @@ using WaveFieldLib;
 
 internal partial class Module1
 {
-    // issue 3 Global
-    internal static unsafe double os() => throw new NotImplementedException();
-    internal static unsafe int po() => throw new NotImplementedException();
-    internal static unsafe char* pr() => throw new NotImplementedException();
-    internal static unsafe int of() => throw new NotImplementedException();
-    internal static unsafe char* od() => throw new NotImplementedException();
-    internal static unsafe int ps() => throw new NotImplementedException();
-    internal static unsafe char* oq() => throw new NotImplementedException();
-    internal static unsafe int oi() => throw new NotImplementedException();
-    internal static unsafe char* np() => throw new NotImplementedException();
-    internal static unsafe int pn() => throw new NotImplementedException();
-    internal static unsafe char* pw() => throw new NotImplementedException();
-    internal static unsafe char* oj() => throw new NotImplementedException();
-    internal static unsafe char* pm() => throw new NotImplementedException();
-    internal static unsafe int pu() => throw new NotImplementedException();
-    internal static unsafe int pt() => throw new NotImplementedException();
-    internal static unsafe int oe() => throw new NotImplementedException();
-    internal static unsafe char* qe() => throw new NotImplementedException();
-    internal static unsafe FftLib pb() => throw new NotImplementedException();
-    internal static unsafe void ou(FftLib lib) => throw new NotImplementedException();
-    internal static unsafe int ow() => throw new NotImplementedException();
-    internal static unsafe void zp(int th) => throw new NotImplementedException();
-    internal static unsafe void zp() => throw new NotImplementedException();
-    internal static unsafe int op() => throw new NotImplementedException();
-    internal static unsafe bool ol() => throw new NotImplementedException();
-    internal static unsafe void pq(bool dynamic) => throw new NotImplementedException();
-    internal static unsafe void zt(int level) => throw new NotImplementedException();
-    internal static unsafe void zo(int th) => throw new NotImplementedException();
-    internal static unsafe int zn() => throw new NotImplementedException();
-    internal static unsafe int zm() => throw new NotImplementedException();
     // issue 4 Geometry
     internal static unsafe WaveFieldLib.Vector* jh(WaveFieldLib.Vector* v, double x, double y, double z) => throw new NotImplementedException();
     internal static unsafe double mm(WaveFieldLib.Vector* v) => throw new NotImplementedException();
