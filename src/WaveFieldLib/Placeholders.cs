@@ -5,37 +5,6 @@ using WaveFieldLib;
 
 internal partial class Module1
 {
-    // issue 4 Geometry
-    internal static unsafe WaveFieldLib.Vector* jh(WaveFieldLib.Vector* v, double x, double y, double z) => throw new NotImplementedException();
-    internal static unsafe double mm(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe double mn(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe double mo(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe void mp(WaveFieldLib.Vector* v, double x) => throw new NotImplementedException();
-    internal static unsafe void mq(WaveFieldLib.Vector* v, double y) => throw new NotImplementedException();
-    internal static unsafe void mr(WaveFieldLib.Vector* v, double z) => throw new NotImplementedException();
-    internal static unsafe double mv(WaveFieldLib.Vector* a, WaveFieldLib.Vector* b) => throw new NotImplementedException();
-    internal static unsafe bool nb(WaveFieldLib.Vector* a, WaveFieldLib.Vector* b) => throw new NotImplementedException();
-    internal static unsafe bool nc(WaveFieldLib.Vector* a, WaveFieldLib.Vector* b) => throw new NotImplementedException();
-    internal static unsafe double st(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe void ss(WaveFieldLib.Vector* v, double length) => throw new NotImplementedException();
-    internal static unsafe double sr(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe void sq(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe double so(WaveFieldLib.Vector* v, WaveFieldLib.Vector* p) => throw new NotImplementedException();
-    internal static unsafe double so(WaveFieldLib.Vector* v, WaveFieldLib.Line* line) => throw new NotImplementedException();
-    internal static unsafe double so(WaveFieldLib.Vector* v, WaveFieldLib.Plane* plane) => throw new NotImplementedException();
-    internal static unsafe bool sn(WaveFieldLib.Vector* v, WaveFieldLib.Line* line) => throw new NotImplementedException();
-    internal static unsafe bool sm(WaveFieldLib.Vector* v, WaveFieldLib.Plane* plane) => throw new NotImplementedException();
-    internal static unsafe bool sl(WaveFieldLib.Vector* v) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.Line* ConstructLine(WaveFieldLib.Line* line, WaveFieldLib.Vector* point, WaveFieldLib.Vector* direction) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.Plane* ConstructPlane(WaveFieldLib.Plane* plane, WaveFieldLib.Vector* origin, WaveFieldLib.Vector* normal) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.Vector* PlaneOrigin(WaveFieldLib.Plane* plane) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.Vector* PlaneNormal(WaveFieldLib.Plane* plane) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.RMatrix* pz(WaveFieldLib.RMatrix* m) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.RMatrix* pz(WaveFieldLib.RMatrix* m, WaveFieldLib.Vector* dest, WaveFieldLib.Vector* source) => throw new NotImplementedException();
-    internal static unsafe void je(WaveFieldLib.RMatrix* m) => throw new NotImplementedException();
-    internal static unsafe void SetAxisRotation(WaveFieldLib.RMatrix* m, int axis, double t) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.SFrequency* ConstructSFrequency(WaveFieldLib.SFrequency* f, double u, double v, double wavelength) => throw new NotImplementedException();
-    internal static unsafe void eg(WaveFieldLib.SFrequency* f) => throw new NotImplementedException();
     // issue 5 FieldParam and field core
     internal static unsafe double lx(FieldParam* p) => throw new NotImplementedException();
     internal static unsafe void ly(FieldParam* p, double v) => throw new NotImplementedException();
