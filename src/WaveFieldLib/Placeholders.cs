@@ -5,27 +5,6 @@ using WaveFieldLib;
 
 internal partial class Module1
 {
-    // issue 7 Resampling and reshaping
-    internal static unsafe void yn(WaveFieldLib.WaveField* w, WaveFieldLib.WaveField* source, Interpol ip) => throw new NotImplementedException();
-    internal static unsafe void ym(WaveFieldLib.WaveField* w, WaveFieldLib.WaveField* source, Interpol ip) => throw new NotImplementedException();
-    internal static unsafe void yl(WaveFieldLib.WaveField* w, WaveFieldLib.WaveField* source, Interpol ip, bool clear) => throw new NotImplementedException();
-    internal static unsafe void wc(WaveFieldLib.WaveField* w, Axis axis, double d) => throw new NotImplementedException();
-    internal static unsafe void wc(WaveFieldLib.WaveField* w, double dx, double dy) => throw new NotImplementedException();
-    internal static unsafe void wb(WaveFieldLib.WaveField* w) => throw new NotImplementedException();
-    internal static unsafe void wa(WaveFieldLib.WaveField* w, int n) => throw new NotImplementedException();
-    internal static unsafe void vz(WaveFieldLib.WaveField* w, bool interval) => throw new NotImplementedException();
-    internal static unsafe void vo(WaveFieldLib.WaveField* w, int mx, int my) => throw new NotImplementedException();
-    internal static unsafe void vo(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vn(WaveFieldLib.WaveField* w, int mx, int my) => throw new NotImplementedException();
-    internal static unsafe void vn(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vl(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vk(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vj(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vi(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vh(WaveFieldLib.WaveField* w, int mx, int my) => throw new NotImplementedException();
-    internal static unsafe void vh(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vg(WaveFieldLib.WaveField* w, int mx, int my) => throw new NotImplementedException();
-    internal static unsafe void vg(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
     // issue 8 Patterns and drawing
     internal static unsafe void us(WaveFieldLib.WaveField* w, double r, double n, double a) => throw new NotImplementedException();
     internal static unsafe void ur(WaveFieldLib.WaveField* w, double rx, double ry, double nx, double ny, double a) => throw new NotImplementedException();
