@@ -5,32 +5,6 @@ using WaveFieldLib;
 
 internal partial class Module1
 {
-    // issue 8 Patterns and drawing
-    internal static unsafe void us(WaveFieldLib.WaveField* w, double r, double n, double a) => throw new NotImplementedException();
-    internal static unsafe void ur(WaveFieldLib.WaveField* w, double rx, double ry, double nx, double ny, double a) => throw new NotImplementedException();
-    internal static unsafe void uq(WaveFieldLib.WaveField* w, double ra, double rb, double n, double a) => throw new NotImplementedException();
-    internal static unsafe void up(WaveFieldLib.WaveField* w, double wx, double wy, double a) => throw new NotImplementedException();
-    internal static unsafe void uu(WaveFieldLib.WaveField* w, double cosA, double cosB, WaveFieldLib.Phase phs) => throw new NotImplementedException();
-    internal static unsafe void ut(WaveFieldLib.WaveField* w, double cosA, double cosB, WaveFieldLib.Phase phs) => throw new NotImplementedException();
-    internal static unsafe void vd(WaveFieldLib.WaveField* w, double f) => throw new NotImplementedException();
-    internal static unsafe void vc(WaveFieldLib.WaveField* w, double f) => throw new NotImplementedException();
-    internal static unsafe void ve(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe void vf(WaveFieldLib.WaveField* w, int m) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.SphericalWaveDescriptor* oh(WaveFieldLib.SphericalWaveDescriptor* d, double wavelength, double px, double py, WaveFieldLib.Vector* reference) => throw new NotImplementedException();
-    internal static unsafe bool ml(WaveFieldLib.SphericalWaveDescriptor* a, WaveFieldLib.SphericalWaveDescriptor* b) => throw new NotImplementedException();
-    internal static unsafe void sc(WaveFieldLib.SphericalWaveDescriptor* d) => throw new NotImplementedException();
-    internal static unsafe void ux(WaveFieldLib.WaveField* w, WaveFieldLib.SphericalWaveDescriptor* d, double x, double y, double z, double a, double phase, WindowFunc window) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.PointArray* ConstructPointArray(WaveFieldLib.PointArray* pa, int count) => throw new NotImplementedException();
-    internal static unsafe void SetPointArrayElement(WaveFieldLib.PointArray* pa, int i, WaveFieldLib.Vector* p) => throw new NotImplementedException();
-    internal static unsafe void DestroyPointArray(WaveFieldLib.PointArray* pa) => throw new NotImplementedException();
-    internal static unsafe void tc(WaveFieldLib.WaveField* w, int x1, int y1, int x2, int y2, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void ta(WaveFieldLib.WaveField* w, int x, int y, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void sz(WaveFieldLib.WaveField* w, WaveFieldLib.PointArray* pa, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void sy(WaveFieldLib.WaveField* w, WaveFieldLib.PointArray* pa, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void sy(WaveFieldLib.WaveField* w, int x1, int y1, int x2, int y2, int x3, int y3, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void sx(WaveFieldLib.WaveField* w, WaveFieldLib.PointArray* pa, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void sw(WaveFieldLib.WaveField* w, WaveFieldLib.PointArray* pa, WaveFieldLib.Complex* v) => throw new NotImplementedException();
-    internal static unsafe void sv(WaveFieldLib.WaveField* w, WaveFieldLib.PointArray* pa, WaveFieldLib.Complex* v) => throw new NotImplementedException();
     // issue 9 Transforms
     internal static unsafe void uo(WaveFieldLib.WaveField* w, int s) => throw new NotImplementedException();
     internal static unsafe void un(WaveFieldLib.WaveField* w, int s) => throw new NotImplementedException();

@@ -108,9 +108,9 @@ namespace WaveFieldLib
         public ScaledFftDescriptor sfd;
     }
 
-    /// <summary>The carrier is ref / (|ref| * wavelength).</summary>
+    /// <summary>The carrier direction ref / |ref|; the carrier frequency is that over the wavelength.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 48)]
-    internal struct SphericalWaveDescriptor { public double wavelength, px, py; public Vector carrier; }
+    internal struct SphericalWaveDescriptor { public double wavelength, px, py; public Vector direction; }
 
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     internal unsafe struct PointArray { public int count; public Vector* points; }
