@@ -5,22 +5,6 @@ using WaveFieldLib;
 
 internal partial class Module1
 {
-    // issue 9 Transforms
-    internal static unsafe void uo(WaveFieldLib.WaveField* w, int s) => throw new NotImplementedException();
-    internal static unsafe void un(WaveFieldLib.WaveField* w, int s) => throw new NotImplementedException();
-    internal static unsafe void um(WaveFieldLib.WaveField* w) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.WaveField* ScaledFft(WaveFieldLib.WaveField* w, double sx, double sy) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.ScaledFftDescriptor* rx(WaveFieldLib.ScaledFftDescriptor* d, WaveFieldLib.WaveField* reference, double s0, double t0) => throw new NotImplementedException();
-    internal static unsafe WaveFieldLib.ScaledFftDescriptor* rx(WaveFieldLib.ScaledFftDescriptor* d, int nx, int ny, double s0, double t0) => throw new NotImplementedException();
-    internal static unsafe bool rw(WaveFieldLib.ScaledFftDescriptor* d, int nx, int ny, double s0, double t0) => throw new NotImplementedException();
-    internal static unsafe bool mk(WaveFieldLib.ScaledFftDescriptor* a, WaveFieldLib.ScaledFftDescriptor* b) => throw new NotImplementedException();
-    internal static unsafe void rv(WaveFieldLib.ScaledFftDescriptor* d) => throw new NotImplementedException();
-    internal static unsafe void uk(WaveFieldLib.WaveField* w, double d) => throw new NotImplementedException();
-    internal static unsafe void uj(WaveFieldLib.WaveField* w, double d) => throw new NotImplementedException();
-    internal static unsafe void ui(WaveFieldLib.WaveField* w, double d) => throw new NotImplementedException();
-    internal static unsafe void ud(WaveFieldLib.WaveField* w, double d) => throw new NotImplementedException();
-    internal static unsafe void uc(WaveFieldLib.WaveField* w, double f) => throw new NotImplementedException();
-    internal static unsafe void ub(WaveFieldLib.WaveField* w, double f) => throw new NotImplementedException();
     // issue 10 Shifted propagation
     internal static unsafe void ua(WaveFieldLib.WaveField* w, WaveFieldLib.Vector* destOrigin, double destPx, double destPy) => throw new NotImplementedException();
     internal static unsafe void ua(WaveFieldLib.WaveField* w, WaveFieldLib.Vector* destOrigin, double destPx, double destPy, WaveFieldLib.ShiftedFresnelPropDescriptor* d) => throw new NotImplementedException();
