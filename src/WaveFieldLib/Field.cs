@@ -233,11 +233,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void xv(WaveField* w, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Apply(w, false, s => c);
-    }
+    internal static unsafe void xv(WaveField* w, WaveFieldLib.Complex* v) => Apply(w, false, s => Load(v));
 
     internal static unsafe void xu(WaveField* w, double v) => Apply(w, false, s => new NComplex(v, s.Imaginary));
 
@@ -247,11 +243,7 @@ internal partial class Module1
 
     internal static unsafe void xr(WaveField* w, double v) => Apply(w, false, s => NComplex.FromPolarCoordinates(s.Magnitude, v));
 
-    internal static unsafe void xq(WaveField* w, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Apply(w, true, s => c);
-    }
+    internal static unsafe void xq(WaveField* w, WaveFieldLib.Complex* v) => Apply(w, true, s => Load(v));
 
     internal static unsafe void SetConstWinReal(WaveField* w, double v) => Apply(w, true, s => new NComplex(v, s.Imaginary));
 
@@ -294,39 +286,23 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void oy(WaveField* w, WaveFieldLib.ComplexDouble* c)
-    {
-        NComplex v = Load(c);
-        Apply(w, false, s => s + v);
-    }
+    internal static unsafe void oy(WaveField* w, WaveFieldLib.ComplexDouble* c) => Apply(w, false, s => s + Load(c));
 
     internal static unsafe void oy(WaveField* w, WaveField* f) => Combine(w, f, (a, b) => a + b);
 
-    internal static unsafe void oz(WaveField* w, WaveFieldLib.ComplexDouble* c)
-    {
-        NComplex v = Load(c);
-        Apply(w, false, s => s - v);
-    }
+    internal static unsafe void oz(WaveField* w, WaveFieldLib.ComplexDouble* c) => Apply(w, false, s => s - Load(c));
 
     internal static unsafe void oz(WaveField* w, WaveField* f) => Combine(w, f, (a, b) => a - b);
 
     internal static unsafe void mj(WaveField* w, double c) => Apply(w, false, s => s * c);
 
-    internal static unsafe void mj(WaveField* w, WaveFieldLib.ComplexDouble* c)
-    {
-        NComplex v = Load(c);
-        Apply(w, false, s => s * v);
-    }
+    internal static unsafe void mj(WaveField* w, WaveFieldLib.ComplexDouble* c) => Apply(w, false, s => s * Load(c));
 
     internal static unsafe void mj(WaveField* w, WaveField* f) => Combine(w, f, (a, b) => a * b);
 
     internal static unsafe void ox(WaveField* w, double c) => Apply(w, false, s => s / c);
 
-    internal static unsafe void ox(WaveField* w, WaveFieldLib.ComplexDouble* c)
-    {
-        NComplex v = Load(c);
-        Apply(w, false, s => s / v);
-    }
+    internal static unsafe void ox(WaveField* w, WaveFieldLib.ComplexDouble* c) => Apply(w, false, s => s / Load(c));
 
     internal static unsafe void ox(WaveField* w, WaveField* f) => Combine(w, f, (a, b) => a / b);
 

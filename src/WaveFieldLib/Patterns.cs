@@ -273,39 +273,16 @@ internal partial class Module1
         Shape(w, xs, ys, inside, outside);
     }
 
-    internal static unsafe void sz(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Shape(w, pa, pa->count, s => c, null);
-    }
+    internal static unsafe void sz(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v) => Shape(w, pa, pa->count, s => Load(v), null);
 
-    internal static unsafe void sy(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Shape(w, pa, 3, s => c, null);
-    }
+    internal static unsafe void sy(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v) => Shape(w, pa, 3, s => Load(v), null);
 
-    internal static unsafe void sy(WaveField* w, int x1, int y1, int x2, int y2, int x3, int y3, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Shape(w, new double[] { x1, x2, x3 }, new double[] { y1, y2, y3 }, s => c, null);
-    }
+    internal static unsafe void sy(WaveField* w, int x1, int y1, int x2, int y2, int x3, int y3, WaveFieldLib.Complex* v) =>
+        Shape(w, new double[] { x1, x2, x3 }, new double[] { y1, y2, y3 }, s => Load(v), null);
 
-    internal static unsafe void sx(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Shape(w, pa, pa->count, s => s * c, null);
-    }
+    internal static unsafe void sx(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v) => Shape(w, pa, pa->count, s => s * Load(v), null);
 
-    internal static unsafe void sw(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Shape(w, pa, 3, s => s * c, null);
-    }
+    internal static unsafe void sw(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v) => Shape(w, pa, 3, s => s * Load(v), null);
 
-    internal static unsafe void sv(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v)
-    {
-        NComplex c = Load(v);
-        Shape(w, pa, 3, s => s * c, s => 0);
-    }
+    internal static unsafe void sv(WaveField* w, PointArray* pa, WaveFieldLib.Complex* v) => Shape(w, pa, 3, s => s * Load(v), s => 0);
 }

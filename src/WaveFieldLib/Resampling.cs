@@ -72,13 +72,14 @@ internal partial class Module1
 
     /// <summary>
     /// Source interpolated at each sample position of this field and combined by op; with
-    /// insideOnly, samples outside the source are left as they are.
+    /// insideOnly, samples outside the source are left as they are. The values are all taken
+    /// before any is combined, so source may be this field.
     /// </summary>
     static unsafe void Resample(WaveField* w, WaveField* source, Interpol ip, bool insideOnly, Func<NComplex, NComplex, NComplex> op)
     {
         vt(w);
         vt(source);
-        FieldParamLayout* p = P(w);
+        FieldParamLayout* p = P(w), q = P(source);
         long n = jk((FieldParam*)w);
         var values = (WaveFieldLib.Complex*)@new((ulong)n * 8);
         for (int j = 0; j < p->ny; j++)
@@ -87,20 +88,15 @@ internal partial class Module1
             for (int i = 0; i < p->nx; i++)
             {
                 double fi = FractionalX(source, io((FieldParam*)w, i));
-                Store(values + (long)j * p->nx + i, Interpolate(source, fi, fj, ip));
+                bool inside = fi >= -0.5 && fi <= q->nx - 0.5 && fj >= -0.5 && fj <= q->ny - 0.5;
+                Store(values + (long)j * p->nx + i, insideOnly && !inside ? double.NaN : Interpolate(source, fi, fj, ip));
             }
         }
-        for (int j = 0; j < p->ny; j++)
+        for (long k = 0; k < n; k++)
         {
-            bool insideJ = FractionalY(source, il((FieldParam*)w, j)) is double fj && fj >= -0.5 && fj <= P(source)->ny - 0.5;
-            for (int i = 0; i < p->nx; i++)
+            if (!float.IsNaN(((float*)values)[2 * k]))
             {
-                double fi = FractionalX(source, io((FieldParam*)w, i));
-                if (!insideOnly || insideJ && fi >= -0.5 && fi <= P(source)->nx - 0.5)
-                {
-                    long k = (long)j * p->nx + i;
-                    Store(w->data + k, op(Load(w->data + k), Load(values + k)));
-                }
+                Store(w->data + k, op(Load(w->data + k), Load(values + k)));
             }
         }
         NativeFreeRaw(values);
