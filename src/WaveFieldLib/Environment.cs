@@ -119,8 +119,11 @@ internal partial class Module1
 
     internal static void zo(int th)
     {
-        savedThreads.Push(activeThreads);
-        zp(th);
+        if (Check(th > 0, ErrorCode.InvalidArgument))
+        {
+            savedThreads.Push(activeThreads);
+            zp(th);
+        }
     }
 
     internal static int zn() => savedThreads.Count > 0 ? savedThreads.Peek() : activeThreads;
@@ -129,7 +132,9 @@ internal partial class Module1
     {
         if (savedThreads.Count > 0)
         {
-            zp(savedThreads.Pop());
+            int th = savedThreads.Pop();
+            zp(th);
+            return th;
         }
         return activeThreads;
     }

@@ -94,4 +94,21 @@ public class GlobalTests
         Assert.Equal(Global.NumProcs, Global.NumThreads);
         Global.DynamicThreads = false;
     }
+
+    [Fact]
+    public void PopReturnsTheSavedCountAndARefusedPushSavesNothing()
+    {
+        Global.DynamicThreads = true;
+        Global.SetNumThreads();
+        Global.DynamicThreads = false;
+        Global.PushNumThreads(Global.NumProcs + 1);
+        Global.Start();
+        Assert.Equal(Global.NumProcs, Global.PopNumThreads());
+        Global.DynamicThreads = true;
+        Global.PushNumThreads(Global.NumProcs + 1);
+        Assert.Throws<InvalidOperationException>(() => Global.PushNumThreads(0));
+        Assert.Equal(Global.NumProcs, Global.PullNumThreads());
+        Assert.Equal(Global.NumProcs, Global.PopNumThreads());
+        Global.DynamicThreads = false;
+    }
 }
