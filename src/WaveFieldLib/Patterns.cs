@@ -196,8 +196,12 @@ internal partial class Module1
     internal static unsafe void ta(WaveField* w, int x, int y, WaveFieldLib.Complex* v)
     {
         long seed = Index(w, x, y);
+        if (seed < 0)
+        {
+            return;
+        }
         vt(w);
-        if (seed < 0 || Load(w->data + seed) == Load(v))
+        if (Load(w->data + seed) == Load(v))
         {
             return;
         }
@@ -263,6 +267,10 @@ internal partial class Module1
     /// <summary>Shape with the first count points of pa, in field coordinates.</summary>
     static unsafe void Shape(WaveField* w, PointArray* pa, int count, Func<NComplex, NComplex> inside, Func<NComplex, NComplex> outside)
     {
+        if (!Check(pa->count >= count, ErrorCode.InvalidArgument))
+        {
+            return;
+        }
         var xs = new double[count];
         var ys = new double[count];
         for (int a = 0; a < count; a++)

@@ -103,6 +103,10 @@ internal partial class Module1
 
     internal static unsafe ScaledFftDescriptor* rx(ScaledFftDescriptor* d, int nx, int ny, double s0, double t0)
     {
+        if (!Check(nx > 0 && ny > 0, ErrorCode.InvalidSize))
+        {
+            return d;
+        }
         (d->nx, d->ny, d->s0, d->t0) = (nx, ny, s0, t0);
         BuildAxis(&d->x, nx, s0);
         BuildAxis(&d->y, ny, t0);

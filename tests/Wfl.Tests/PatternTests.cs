@@ -111,6 +111,21 @@ public class PatternTests
         Assert.Equal(15 * 16, t.GetSquareSumWhole());
     }
 
+    [Fact]
+    public void RefusedDrawingsLeaveTheField()
+    {
+        var one = new Complex(1f, 0f);
+        var w = Field(4, 4);
+        Assert.Throws<InvalidOperationException>(() => w.PaintTriangle(new PointArray(new Point(0, 0, 0), new Point(1e-6, 0, 0)), one));
+        Assert.Throws<InvalidOperationException>(() => w.MultiplyTriangleAperture(new PointArray(), one));
+        Assert.Equal(0, w.GetSquareSumWhole());
+        w.ConvToPolarForm();
+        Global.ErrorHandlingObject = ErrorHandling.Ignore;
+        w.Paint(4, 0, one);
+        Global.ErrorHandlingObject = ErrorHandling.Exception;
+        Assert.True(w.IsPolarForm);
+    }
+
     class Near : System.Collections.Generic.IEqualityComparer<(double, double)>
     {
         public bool Equals((double, double) a, (double, double) b) => Math.Abs(a.Item1 - b.Item1) + Math.Abs(a.Item2 - b.Item2) < 1e-6;

@@ -124,6 +124,9 @@ public class ShiftedTests
         var ct = new CtShiftedFresnelPropDescriptor(40e-6, source);
         Assert.True(ct.IsCompatibleWith(40e-6, 8, 8, 1e-6, 1e-6, Lambda));
         Assert.False(new CtShiftedFresnelPropDescriptor(40e-6, 8, 8, 1e-6, 1e-6, 2 * Lambda).IsCompatibleWith(40e-6, source));
+        string invalidSize = Global.GetErrorString(ErrorCode.InvalidSize);
+        Assert.Equal(invalidSize, Assert.Throws<InvalidOperationException>(() => new ShiftedFresnelPropDescriptor(1e-4, 1e-6, 1e-6, 1e-6, 1e-6, Lambda, 0, 16)).Message);
+        Assert.Equal(invalidSize, Assert.Throws<InvalidOperationException>(() => new CtShiftedFresnelPropDescriptor(1e-4, 16, -2, 1e-6, 1e-6, Lambda)).Message);
         ct.Dispose();
         a.Dispose();
     }
