@@ -66,16 +66,21 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The field takes block (nx * ny complex samples) as its samples and the whole window; with
-    /// reuse on, a large enough old block is kept and block copied into it.
+    /// The field takes block (nx * ny complex samples) as its samples. Where the size stays, block
+    /// is copied into the field's own block and the window stays; else the window becomes the
+    /// whole field and, with reuse on, a large enough old block is kept and block copied into it.
     /// </summary>
     internal static unsafe void SetData(WaveField* w, WaveFieldLib.Complex* block, int nx, int ny)
     {
         long n = (long)nx * ny;
-        P(w)->nx = nx;
-        P(w)->ny = ny;
-        hr((FieldParam*)w);
-        if (w->reuse != 0 && w->capacity >= n)
+        bool same = P(w)->nx == nx && P(w)->ny == ny;
+        if (!same)
+        {
+            P(w)->nx = nx;
+            P(w)->ny = ny;
+            hr((FieldParam*)w);
+        }
+        if (same || w->reuse != 0 && w->capacity >= n)
         {
             Buffer.MemoryCopy(block, w->data, n * 8, n * 8);
             NativeFreeRaw(block);

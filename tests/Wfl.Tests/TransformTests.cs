@@ -31,6 +31,21 @@ public class TransformTests
     }
 
     [Fact]
+    public void TransformsAndReshapingKeepTheWindowAndTheSampleBlock()
+    {
+        var w = Field(16, 8).SetGaussian(3e-6).SetReal(3, 2, 5);
+        w.SetWindow(2, 5, 1, 3);
+        double sum = w.GetSquareSum();
+        Complex first = w.GetDataPointer();
+        w.Fft(-1);
+        Assert.Equal(w.GetReal(0, 0), first.Real);
+        w.Fft(1);
+        Assert.Equal(1, w.GetSquareSum() / sum, 5);
+        w.SwitchQuadrant();
+        Assert.Equal(w.GetReal(0, 0), first.Real);
+    }
+
+    [Fact]
     public void CentredAndRawTransformsOfAConstant()
     {
         var w = Field(4, 3).SetConst(new Complex(1f, 0f)).Fft(-1);
