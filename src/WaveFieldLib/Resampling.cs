@@ -72,16 +72,17 @@ internal partial class Module1
 
     /// <summary>
     /// Source interpolated at each sample position of this field and combined by op; with
-    /// insideOnly, samples outside the source are left as they are. The values are all taken
-    /// before any is combined, so source may be this field.
+    /// insideOnly, samples outside the source are left as they are; with clear, the field is zeroed
+    /// first. The values are all taken before any is combined, so source may be this field.
     /// </summary>
-    static unsafe void Resample(WaveField* w, WaveField* source, Interpol ip, bool insideOnly, Func<NComplex, NComplex, NComplex> op)
+    static unsafe void Resample(WaveField* w, WaveField* source, Interpol ip, bool insideOnly, Func<NComplex, NComplex, NComplex> op, bool clear = false)
     {
         vt(w);
         vt(source);
         FieldParamLayout* p = P(w), q = P(source);
         long n = jk((FieldParam*)w);
         var values = (WaveFieldLib.Complex*)@new((ulong)n * 8);
+        var skip = new bool[n];
         for (int j = 0; j < p->ny; j++)
         {
             double fj = FractionalY(source, il((FieldParam*)w, j));
@@ -89,12 +90,17 @@ internal partial class Module1
             {
                 double fi = FractionalX(source, io((FieldParam*)w, i));
                 bool inside = fi >= -0.5 && fi <= q->nx - 0.5 && fj >= -0.5 && fj <= q->ny - 0.5;
-                Store(values + (long)j * p->nx + i, insideOnly && !inside ? double.NaN : Interpolate(source, fi, fj, ip));
+                skip[(long)j * p->nx + i] = insideOnly && !inside;
+                Store(values + (long)j * p->nx + i, Interpolate(source, fi, fj, ip));
             }
+        }
+        if (clear)
+        {
+            yv(w);
         }
         for (long k = 0; k < n; k++)
         {
-            if (!float.IsNaN(((float*)values)[2 * k]))
+            if (!skip[k])
             {
                 Store(w->data + k, op(Load(w->data + k), Load(values + k)));
             }
@@ -106,14 +112,7 @@ internal partial class Module1
 
     internal static unsafe void ym(WaveField* w, WaveField* source, Interpol ip) => Resample(w, source, ip, false, (a, b) => a * b);
 
-    internal static unsafe void yl(WaveField* w, WaveField* source, Interpol ip, bool clear)
-    {
-        if (clear)
-        {
-            yv(w);
-        }
-        Resample(w, source, ip, true, (a, b) => b);
-    }
+    internal static unsafe void yl(WaveField* w, WaveField* source, Interpol ip, bool clear) => Resample(w, source, ip, true, (a, b) => b, clear);
 
     /// <summary>
     /// The field becomes nx x ny samples, sample (i, j) taken from index from(i, j) of the old

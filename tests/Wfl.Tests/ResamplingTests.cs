@@ -67,6 +67,18 @@ public class ResamplingTests
     }
 
     [Fact]
+    public void ResamplingOntoItselfAndNaNSamplesKeepTheValues()
+    {
+        var w = Numbered(4, 2);
+        var row = Reals(w, 1);
+        Assert.Equal(row, Reals(w.ResamplingCopy(w), 1));
+        var source = Field(4, 1).SetReal(0, 0, 1).SetReal(1, 0, double.NaN).SetReal(2, 0, 3).SetReal(3, 0, 4);
+        var seven = new Complex(7f, 0f);
+        Assert.Equal(new[] { 1, double.NaN, 3, 4 }, Reals(Field(4, 1).SetConst(seven).ResamplingCopy(source, Interpol.NearestNeighbor, false), 0));
+        Assert.Equal(new[] { 8, double.NaN, 10, 11 }, Reals(Field(4, 1).SetConst(seven).ResamplingAdd(source, Interpol.NearestNeighbor), 0));
+    }
+
+    [Fact]
     public void ShiftsAndQuadrants()
     {
         var w = Numbered(4, 1).ShiftZeroFill(Axis.X, 2.2e-6);
