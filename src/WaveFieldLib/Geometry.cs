@@ -110,8 +110,10 @@ internal partial class Module1
         double* r = Elements(m);
         Vector a = Scale(*source, 1 / Norm(*source));
         Vector b = Scale(*dest, 1 / Norm(*dest));
-        double c = Dot(a, b);
-        if (1 + c < 1e-12)
+        // 1 + c = 1 + a.b as |a + b|^2 / 2, which keeps its digits near opposite directions.
+        Vector sum = Vec(a.x + b.x, a.y + b.y, a.z + b.z);
+        double onePlusC = Dot(sum, sum) / 2;
+        if (onePlusC < 1e-16)
         {
             // Opposite directions: a half turn about an axis normal to them.
             Vector e = Math.Abs(a.x) < 0.6 ? Vec(1, 0, 0) : Vec(0, 1, 0);
@@ -124,8 +126,8 @@ internal partial class Module1
             }
             return m;
         }
-        // Rodrigues: R = I + K + K^2 / (1 + c), K the cross-product matrix of a x b.
-        Vector k = Cross(a, b);
+        // Rodrigues: R = I + K + K^2 / (1 + c), K the cross-product matrix of a x b = a x (a + b).
+        Vector k = Cross(a, sum);
         double[] kk = { 0, -k.z, k.y, k.z, 0, -k.x, -k.y, k.x, 0 };
         for (int i = 0; i < 9; i++)
         {
@@ -135,7 +137,7 @@ internal partial class Module1
             {
                 square += kk[row * 3 + j] * kk[j * 3 + col];
             }
-            r[i] += kk[i] + square / (1 + c);
+            r[i] += kk[i] + square / onePlusC;
         }
         return m;
     }

@@ -74,4 +74,15 @@ public class GeometryTests
         Assert.Equal(Math.Sqrt(1e12 - 36e10 - 16e10), f.Z, 3);
         f.Dispose();
     }
+
+    [Fact]
+    public void NearlyOppositeDirectionsGiveARotationOfSourceOntoDest()
+    {
+        foreach (double t in new[] { 1.5e-6, 1e-5, 1e-7, 1e-9 })
+        {
+            var turned = FieldTests.Field(4, 4).Rotate(FieldTests.Field(4, 4), new RMatrix(new Vector(0, 0, 2), new Vector(t, 0, -1)));
+            double length = Math.Sqrt(1 + t * t);
+            Assert.InRange(Math.Abs(turned.Normal.X - t / length) + Math.Abs(turned.Normal.Y) + Math.Abs(turned.Normal.Z + 1 / length), 0, 1e-8);
+        }
+    }
 }
