@@ -73,7 +73,7 @@ internal partial class Module1
     /// <summary>
     /// Source interpolated at each sample position of this field and combined by op; with
     /// insideOnly, samples outside the source are left as they are; with clear, the field is zeroed
-    /// first. The values are all taken before any is combined, so source may be this field.
+    /// before any is stored. The values are all taken before any is combined, so source may be this field.
     /// </summary>
     static unsafe void Resample(WaveField* w, WaveField* source, Interpol ip, bool insideOnly, Func<NComplex, NComplex, NComplex> op, bool clear = false)
     {
@@ -90,8 +90,9 @@ internal partial class Module1
             {
                 double fi = FractionalX(source, io((FieldParam*)w, i));
                 bool inside = fi >= -0.5 && fi <= q->nx - 0.5 && fj >= -0.5 && fj <= q->ny - 0.5;
-                skip[(long)j * p->nx + i] = insideOnly && !inside;
-                Store(values + (long)j * p->nx + i, Interpolate(source, fi, fj, ip));
+                long k = (long)j * p->nx + i;
+                skip[k] = insideOnly && !inside;
+                Store(values + k, skip[k] ? NComplex.Zero : Interpolate(source, fi, fj, ip));
             }
         }
         if (clear)
