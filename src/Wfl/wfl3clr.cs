@@ -112,8 +112,11 @@ namespace Wfl{
             ReleaseNative();
         }
         private void ReleaseNative(){
-            // Only the base plane pointer is cleared here; _fieldparam is not freed by this
-            // method.
+            // Frees the copy constructor's block; WaveField clears _fieldparam before it gets
+            // here, as its parameters lie in the field's own block. The base plane pointer points
+            // into the same block, so it is only cleared.
+            if (this._fieldparam!=null){ Module1.delete((void*)this._fieldparam, (ulong)(sizeof(WaveFieldLib.FieldParam))); }
+            this._fieldparam=null;
             this._plane=null;
         }
         /// <summary>
@@ -371,10 +374,10 @@ namespace Wfl{
             this.descriptor=null;
         }
         /// <summary>
-        /// Both operands are dereferenced, so comparing with a null reference throws rather than
-        /// returning false.
+        /// A null operand equals only null; otherwise both descriptors are compared.
         /// </summary>
         public static bool operator ==(SphericalWaveDescriptor lhs, SphericalWaveDescriptor rhs){
+            if (lhs is null || rhs is null){ return lhs is null && rhs is null; }
             return Module1.ml(lhs.descriptor, rhs.descriptor);
         }
         public static bool operator !=(SphericalWaveDescriptor lhs, SphericalWaveDescriptor rhs){
