@@ -165,11 +165,12 @@ namespace Wfl
         }
 
         /// <summary>
-        /// Comparison goes straight to the native values; a null operand or a disposed one reaches
-        /// the native call with no check here.
+        /// Comparison goes to the native values; a null operand equals only null, and a disposed
+        /// one reaches the native call with no check here.
         /// </summary>
         public static bool operator ==(Complex lhs, Complex rhs)
         {
+            if (lhs is null || rhs is null) return lhs is null && rhs is null;
             return global::Module1.kv(lhs._complex, rhs._complex);             
         }
 

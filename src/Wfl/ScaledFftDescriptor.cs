@@ -132,11 +132,11 @@ namespace Wfl
         }
 
         /// <summary>
-        /// Compares the native descriptors; with no null check, a null operand throws
-        /// NullReferenceException.
+        /// Compares the native descriptors; a null operand equals only null.
         /// </summary>
         public static bool operator ==(ScaledFftDescriptor lhs, ScaledFftDescriptor rhs)
         {
+            if (lhs is null || rhs is null) return lhs is null && rhs is null;
             return global::Module1.mk(lhs._sfd, rhs._sfd);
         }
 

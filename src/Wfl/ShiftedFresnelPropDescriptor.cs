@@ -61,6 +61,7 @@ namespace Wfl
 
         public static bool operator ==(ShiftedFresnelPropDescriptor lhs, ShiftedFresnelPropDescriptor rhs)
         {
+            if (lhs is null || rhs is null) return lhs is null && rhs is null;
             return global::Module1.og(lhs._sfpd, rhs._sfpd);
         }
 

@@ -869,8 +869,8 @@ namespace Wfl
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static unsafe bool operator ==(global::Wfl.Vector lhs, global::Wfl.Vector rhs)
         {
-            // Comparing with null dereferences the null operand, so `v == null` throws instead of
-            // returning false.
+            // A null operand equals only null.
+            if (lhs is null || rhs is null) return lhs is null && rhs is null;
             return global::Module1.nb(lhs._vector, rhs._vector);
         }
         /// <summary>
@@ -879,6 +879,7 @@ namespace Wfl
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static unsafe bool operator !=(global::Wfl.Vector lhs, global::Wfl.Vector rhs)
         {
+            if (lhs is null || rhs is null) return !(lhs is null && rhs is null);
             return global::Module1.nc(lhs._vector, rhs._vector);
         }
         

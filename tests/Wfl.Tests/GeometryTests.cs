@@ -30,6 +30,7 @@ public class GeometryTests
         var a = new Vector(1, 2, 3);
         Assert.True(a == new Vector(1, 2, 3 + 0.5e-12));
         Assert.True(a != new Vector(1, 2, 3 + 2e-12));
+        Assert.True(a != null && !(null == a));
         Global.PositionTolerance = 1e-6;
         Assert.True(a == new Vector(1, 2, 3 + 2e-12));
         Global.PositionTolerance = 1e-12;

@@ -62,6 +62,7 @@ public class PatternTests
         var swd = new SphericalWaveDescriptor(1e-6, 1e-6, 1e-6, new Vector(0, 0, 1));
         Assert.True(swd == new SphericalWaveDescriptor(1e-6, 1e-6, 1e-6, new Vector(0, 0, 5)));
         Assert.True(swd != new SphericalWaveDescriptor(1e-6, 1e-6, 1e-6, new Vector(0, 1, 5)));
+        Assert.True(swd != null && !(null == swd));
         var w = Field(64, 1);
         w.Wavelength = 1e-6;
         w.AddSphericalWaveSqr(swd, 0, 0, -20e-6, 2, 0.5);

@@ -115,6 +115,7 @@ public class ShiftedTests
         var b = new ShiftedFresnelPropDescriptor(40e-6, 1e-6, 2e-6, 1e-6, 1e-6, Lambda, 8, 8);
         Assert.True(a == b && a.IsCompatibleWith(40e-6, 1e-6, 2e-6, source));
         Assert.True(a != new ShiftedFresnelPropDescriptor(41e-6, 1e-6, 2e-6, source));
+        Assert.True(a != null && !(null == b));
         Assert.False(b.IsCompatibleWith(40e-6, 1e-6, 2e-6, 1e-6, 1e-6, Lambda, 8, 4));
         var w = source.CopyParamAll(source).CopyData(source);
         Assert.Throws<InvalidOperationException>(() => w.ShiftedFresnelProp(new Vector(0, 0, 40e-6), 1e-6, 1e-6, a));

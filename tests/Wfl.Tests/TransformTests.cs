@@ -81,6 +81,7 @@ public class TransformTests
         Assert.True(a.IsCompatibleWith(8, 4, 0.5, 2) && a == b);
         Assert.False(a.IsCompatibleWith(8, 8, 0.5, 2) || a.IsCompatibleWith(8, 4, 0.5, 2.1));
         Assert.True(a != new ScaledFftDescriptor(8, 4, 1, 2));
+        Assert.True(a != null && !(null == b));
         Assert.False(new ScaledFftDescriptor().IsCompatibleWith(8, 4, 0.5, 2));
         Assert.Throws<InvalidOperationException>(() => new ScaledFftDescriptor(0, 4, 1, 1));
         a.Dispose();

@@ -61,6 +61,7 @@ public class ValueTests
         a = a / 4.0;
         Assert.Equal(1, a.Imag, 5);
         Assert.True(a != b);
+        Assert.True(a != null && !(null == a));
         Assert.Equal(3, b.Real);
     }
 
