@@ -87,6 +87,8 @@ public class FieldTests
         Assert.Equal(40, w.GetSquareSum());
         w.SetWindow(-1e-6, 0.0);
         Assert.Equal(2, w.GetSquareSum());
+        w.SetConstWinReal(0);
+        Assert.Equal(38, w.GetSquareSumWhole());
         w.Nx = 4;
         w.SetConstWinReal(2);
         Assert.Equal(4 * 8 * 4, w.GetSquareSum());
