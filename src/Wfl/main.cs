@@ -20,11 +20,11 @@ namespace Wfl
             _interpolfunc = (WaveFieldLib.InterpolFunc*)global::Module1.@new(1 * 8);
             global::System.GC.KeepAlive(this);
         }
-        private void coco_dtor()
+        private void Delete()
         {
-            coco_destruct();
+            DeleteImpl();
         }
-        private unsafe void coco_destruct()
+        private unsafe void DeleteImpl()
         {
             // Freed with the same size, 8, that was allocated. The field is cleared so that a
             // second Dispose hands null to delete.
@@ -37,17 +37,17 @@ namespace Wfl
         /// <see cref="WaveFieldLib.InterpolFunc"/> is reclaimed by garbage collection.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // Both branches do the same work, so disposing and finalizing free the same native
             // block.
-            if (A_0)
+            if (disposing)
             {
-                coco_destruct();
+                DeleteImpl();
             }
             else
             {
-                coco_destruct();
+                DeleteImpl();
             }
         }
 
@@ -658,11 +658,11 @@ namespace Wfl
             _phase = retval;
             global::System.GC.KeepAlive(this);
         }
-        private void coco_dtor()
+        private void Delete()
         {
-            coco_destruct();
+            DeleteImpl();
         }
-        private unsafe void coco_destruct()
+        private unsafe void DeleteImpl()
         {
             // Only the memory is freed with the matching size of 8; no native destructor is called
             // for Phase.
@@ -681,15 +681,15 @@ namespace Wfl
         /// <see cref="WaveFieldLib.Phase"/> is reclaimed by garbage collection.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
-                coco_destruct();
+                DeleteImpl();
             }
             else
             {
-                coco_destruct();
+                DeleteImpl();
             }
         }
 
@@ -836,11 +836,11 @@ namespace Wfl
             }
         }
 
-        private void coco_dtor()
+        private void Delete()
         {
-            coco_destruct();
+            DeleteImpl();
         }
-        private unsafe void coco_destruct()
+        private unsafe void DeleteImpl()
         {
             // Frees only memory this object owns, and only once, because the pointer is cleared
             // after freeing.
@@ -1032,15 +1032,15 @@ namespace Wfl
         /// <see cref="WaveFieldLib.Vector"/> is reclaimed by garbage collection.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
-                coco_destruct();
+                DeleteImpl();
             }
             else
             {
-                coco_destruct();
+                DeleteImpl();
             }
         }
 
@@ -1096,11 +1096,11 @@ namespace Wfl
             global::System.GC.KeepAlive(this);
         }
         
-        private void coco_dtor()
+        private void Delete()
         {
-            coco_destruct();
+            DeleteImpl();
         }
-        private unsafe void coco_destruct()
+        private unsafe void DeleteImpl()
         {
             // Frees the 32-byte frequency block. _vector is also cleared, so the base class does
             // not use or free that pointer afterward.
@@ -1145,15 +1145,15 @@ namespace Wfl
         /// <see cref="WaveFieldLib.SFrequency"/> is reclaimed by garbage collection.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 // The finally block makes sure the base Vector cleanup runs even if freeing the
                 // frequency throws.
                 try
                 {
-                    coco_destruct();
+                    DeleteImpl();
                 }
                 finally
                 {
@@ -1164,7 +1164,7 @@ namespace Wfl
             {
                 try
                 {
-                    coco_destruct();
+                    DeleteImpl();
                 }
                 finally
                 {
@@ -1238,11 +1238,11 @@ namespace Wfl
             _rmatrix = retval;
             global::System.GC.KeepAlive(this);
         }
-        private void coco_dtor()
+        private void Delete()
         {
-            coco_destruct();
+            DeleteImpl();
         }
-        private unsafe void coco_destruct()
+        private unsafe void DeleteImpl()
         {
             WaveFieldLib.RMatrix* rmatrix = _rmatrix;
             if ((rmatrix != null)) {
@@ -1285,15 +1285,15 @@ namespace Wfl
         /// <see cref="WaveFieldLib.RMatrix"/> is reclaimed by garbage collection.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
-                coco_destruct();
+                DeleteImpl();
             }
             else
             {
-                coco_destruct();
+                DeleteImpl();
             }
         }
 
