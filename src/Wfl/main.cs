@@ -17,7 +17,7 @@ namespace Wfl
         public unsafe InterpolFunc()
         {
             // Only raw memory of 8 bytes is allocated; no native constructor runs on it.
-            _interpolfunc = (WaveFieldLib.InterpolFunc*)global::Module1.@new(1 * 8);
+            _interpolfunc = (WaveFieldLib.InterpolFunc*)global::Module1.@new(8);
             global::System.GC.KeepAlive(this);
         }
         private void Delete()
@@ -28,7 +28,7 @@ namespace Wfl
         {
             // Freed with the same size, 8, that was allocated. The field is cleared so that a
             // second Dispose hands null to delete.
-            global::Module1.delete((void*)_interpolfunc, 1 * 8);
+            global::Module1.delete((void*)_interpolfunc, 8);
             _interpolfunc = null;
         }
 
@@ -167,8 +167,7 @@ namespace Wfl
             {
                 // A raw native descriptor is wrapped as-is; this wrapper does not own it and must
                 // not close it.
-                System.IntPtr retval = new System.IntPtr((void*)global::Module1.oo());
-                return retval;
+                return new System.IntPtr(global::Module1.oo());
             }
         }
         /// <summary>
@@ -178,8 +177,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.Platform retval = (global::Wfl.Platform)global::Module1.po();
-                return retval;
+                return (global::Wfl.Platform)global::Module1.po();
             }
         }
         /// <summary>
@@ -191,8 +189,7 @@ namespace Wfl
             {
                 // Copies the native character string into a managed string, so the result does not
                 // depend on native memory.
-                string retval = new string(global::Module1.pr());
-                return retval;
+                return new string(global::Module1.pr());
             }
         }
         /// <summary>
@@ -202,8 +199,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.DevelopEnv retval = (global::Wfl.DevelopEnv)global::Module1.of();
-                return retval;
+                return (global::Wfl.DevelopEnv)global::Module1.of();
             }
         }
         /// <summary>
@@ -213,8 +209,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.od());
-                return retval;
+                return new string(global::Module1.od());
             }
         }
         /// <summary>
@@ -224,8 +219,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.DevelopEnv retval = (global::Wfl.DevelopEnv)global::Module1.ps();
-                return retval;
+                return (global::Wfl.DevelopEnv)global::Module1.ps();
             }
         }
         /// <summary>
@@ -235,8 +229,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.oq());
-                return retval;
+                return new string(global::Module1.oq());
             }
         }
         /// <summary>
@@ -246,8 +239,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.DevelopEnv retval = (global::Wfl.DevelopEnv)global::Module1.oi();
-                return retval;
+                return (global::Wfl.DevelopEnv)global::Module1.oi();
             }
         }
         /// <summary>
@@ -257,8 +249,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.np());
-                return retval;
+                return new string(global::Module1.np());
             }
         }
         /// <summary>
@@ -268,8 +259,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.CpuType retval = (global::Wfl.CpuType)global::Module1.pn();
-                return retval;
+                return (global::Wfl.CpuType)global::Module1.pn();
             }
         }
         /// <summary>
@@ -279,8 +269,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.pw());
-                return retval;
+                return new string(global::Module1.pw());
             }
         }
         /// <summary>
@@ -290,8 +279,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.oj());
-                return retval;
+                return new string(global::Module1.oj());
             }
         }
         /// <summary>
@@ -301,8 +289,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.pm());
-                return retval;
+                return new string(global::Module1.pm());
             }
         }
         /// <summary>
@@ -312,8 +299,7 @@ namespace Wfl
         {
             get
             {
-                int retval = global::Module1.pu();
-                return retval;
+                return global::Module1.pu();
             }
         }
         /// <summary>
@@ -323,8 +309,7 @@ namespace Wfl
         {
             get
             {
-                int retval = global::Module1.pt();
-                return retval;
+                return global::Module1.pt();
             }
         }
         /// <summary>
@@ -334,8 +319,7 @@ namespace Wfl
         {
             get
             {
-                int retval = global::Module1.oe();
-                return retval;
+                return global::Module1.oe();
             }
         }
         /// <summary>
@@ -345,8 +329,7 @@ namespace Wfl
         {
             get
             {
-                string retval = new string(global::Module1.qe());
-                return retval;
+                return new string(global::Module1.qe());
             }
         }
         /// <summary>
@@ -356,8 +339,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.FftLib retval = (global::Wfl.FftLib)global::Module1.pb();
-                return retval;
+                return (global::Wfl.FftLib)global::Module1.pb();
             }
             set
             {
@@ -372,8 +354,7 @@ namespace Wfl
         {
             get
             {
-                int retval = global::Module1.ow();
-                return retval;
+                return global::Module1.ow();
             }
         }
         /// <summary>
@@ -399,8 +380,7 @@ namespace Wfl
         {
             get
             {
-                int retval = global::Module1.op();
-                return retval;
+                return global::Module1.op();
             }
         }
         /// <summary>
@@ -412,8 +392,7 @@ namespace Wfl
             [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
-                bool retval = global::Module1.ol();
-                return retval;
+                return global::Module1.ol();
             }
             [param: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
             set
@@ -428,8 +407,7 @@ namespace Wfl
         {
             get
             {
-                global::Wfl.ErrorHandling retval = (global::Wfl.ErrorHandling)global::Module1.ok();
-                return retval;
+                return (global::Wfl.ErrorHandling)global::Module1.ok();
             }
             set
             {
@@ -453,8 +431,7 @@ namespace Wfl
         {
             get
             {
-                double retval = global::Module1.oc();
-                return retval;
+                return global::Module1.oc();
             }
             set
             {
@@ -491,16 +468,14 @@ namespace Wfl
         /// </summary>
         public static int PullNumThreads()
         {
-            int retval = global::Module1.zn();
-            return retval;
+            return global::Module1.zn();
         }
         /// <summary>
         /// Pop the number of threads.
         /// </summary>
         public static int PopNumThreads()
         {
-            int retval = global::Module1.zm();
-            return retval;
+            return global::Module1.zm();
         }
         /// <summary>
         /// Returns the error message string.
@@ -508,8 +483,7 @@ namespace Wfl
         /// <param name="n">An error code of WaveFieldLib</param>
         public static unsafe string GetErrorString(global::Wfl.ErrorCode n)
         {
-            string retval = new string(global::Module1.zk((global::WaveFieldLib.ErrorCode)n));
-            return retval;
+            return new string(global::Module1.zk((global::WaveFieldLib.ErrorCode)n));
         }
         /// <summary>
         /// Memory allocation.
@@ -520,8 +494,7 @@ namespace Wfl
         {
             // The second argument is always 0 here. Memory from Malloc must be released with Free,
             // not with Marshal or delete.
-            System.IntPtr retval = new System.IntPtr(global::Module1.zj(size, 0));
-            return retval;
+            return new System.IntPtr(global::Module1.zj(size, 0));
         }
         /// <summary>
         /// Memory deallocation.
@@ -529,7 +502,7 @@ namespace Wfl
         /// <param name="ptr">Pointer to deallocate the memory.</param>
         public static unsafe void Free(System.IntPtr ptr)
         {
-            global::Module1.zi((void*)(System.IntPtr)ptr);
+            global::Module1.zi((void*)ptr);
         }
         
         
@@ -554,8 +527,7 @@ namespace Wfl
             Global.Ki = 1024U;
             Global.Pi = System.Math.PI;
             // Degrees to radians: multiplying by Deg gives, for example, 180 * Deg = Pi.
-            double tmp = Global.Pi / 180.0;
-            Global.Deg = tmp;
+            Global.Deg = Global.Pi / 180.0;
         }
 	}
 }
@@ -757,7 +729,7 @@ namespace Wfl
             bool constructed = false;
             try {
                 if ((retval != null)) {
-                    retval = global::Module1.jh(retval, (double)0, (double)0, (double)0);
+                    retval = global::Module1.jh(retval, 0, 0, 0);
                     constructed = true;
                 } else {
                     retval = null;
