@@ -558,25 +558,25 @@ namespace Wfl
             // Allocate first, then run the native constructor on the block. If qg throws,
             // constructed stays false and the finally frees the 8 bytes, so a failed construction
             // leaks nothing.
-            WaveFieldLib.Phase* retval = (WaveFieldLib.Phase*)global::Module1.@new(8);
+            WaveFieldLib.Phase* memory = (WaveFieldLib.Phase*)global::Module1.@new(8);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.qg(retval, phase);
+                if (memory != null) {
+                    memory = global::Module1.qg(memory, phase);
                     constructed = true;
                 } else {
                     // A failed allocation leaves _phase null; later calls then pass null to native
                     // code.
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 8);
+                if (!constructed) {
+                    global::Module1.delete(memory, 8);
                 }
             }
 
-            _phase = retval;
+            _phase = memory;
             global::System.GC.KeepAlive(this);
         }
         
@@ -586,23 +586,23 @@ namespace Wfl
         /// <param name="phase">位相</param>
         public unsafe Phase(double phase)
         {
-            WaveFieldLib.Phase* retval = (WaveFieldLib.Phase*)global::Module1.@new(8);
+            WaveFieldLib.Phase* memory = (WaveFieldLib.Phase*)global::Module1.@new(8);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.qg(retval, phase);
+                if (memory != null) {
+                    memory = global::Module1.qg(memory, phase);
                     constructed = true;
                 } else {
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 8);
+                if (!constructed) {
+                    global::Module1.delete(memory, 8);
                 }
             }
 
-            _phase = retval;
+            _phase = memory;
             global::System.GC.KeepAlive(this);
         }
         
@@ -611,23 +611,23 @@ namespace Wfl
         /// </summary>
         public unsafe Phase()
         {
-            WaveFieldLib.Phase* retval = (WaveFieldLib.Phase*)global::Module1.@new(8);
+            WaveFieldLib.Phase* memory = (WaveFieldLib.Phase*)global::Module1.@new(8);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.qg(retval);
+                if (memory != null) {
+                    memory = global::Module1.qg(memory);
                     constructed = true;
                 } else {
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 8);
+                if (!constructed) {
+                    global::Module1.delete(memory, 8);
                 }
             }
 
-            _phase = retval;
+            _phase = memory;
             global::System.GC.KeepAlive(this);
         }
         private void Delete()
@@ -699,23 +699,23 @@ namespace Wfl
         {
             // The native vector is 24 bytes, three doubles. It is freed in the finally block if jh
             // throws.
-            WaveFieldLib.Vector* retval = (WaveFieldLib.Vector*)global::Module1.@new(24);
+            WaveFieldLib.Vector* memory = (WaveFieldLib.Vector*)global::Module1.@new(24);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.jh(retval, ax, ay, az);
+                if (memory != null) {
+                    memory = global::Module1.jh(memory, ax, ay, az);
                     constructed = true;
                 } else {
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 24);
+                if (!constructed) {
+                    global::Module1.delete(memory, 24);
                 }
             }
 
-            _vector = retval;
+            _vector = memory;
             _owns = true;
         }
         
@@ -725,23 +725,23 @@ namespace Wfl
         /// </summary>
         public unsafe Vector()
         {
-            WaveFieldLib.Vector* retval = (WaveFieldLib.Vector*)global::Module1.@new(24);
+            WaveFieldLib.Vector* memory = (WaveFieldLib.Vector*)global::Module1.@new(24);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.jh(retval, 0, 0, 0);
+                if (memory != null) {
+                    memory = global::Module1.jh(memory, 0, 0, 0);
                     constructed = true;
                 } else {
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 24);
+                if (!constructed) {
+                    global::Module1.delete(memory, 24);
                 }
             }
 
-            _vector = retval;
+            _vector = memory;
             _owns = true;
         }
         
@@ -818,7 +818,7 @@ namespace Wfl
             // after freeing.
             if (_owns) {
                 WaveFieldLib.Vector* vector = _vector;
-                if ((vector != null)) {
+                if (vector != null) {
                     global::Module1.delete(vector, 24);
                     _vector = null;
                 }
@@ -1077,7 +1077,7 @@ namespace Wfl
             // Frees the 32-byte frequency block. _vector is also cleared, so the base class does
             // not use or free that pointer afterward.
             WaveFieldLib.SFrequency* sfrequency = _sfrequency;
-            if ((sfrequency != null)) {
+            if (sfrequency != null) {
                 global::Module1.delete(sfrequency, 32);
                 _sfrequency = null;
                 _vector = null;
@@ -1165,23 +1165,23 @@ namespace Wfl
         {
             // A rotation matrix that turns source onto dest. The 16-byte block is freed in the
             // finally block if pz throws.
-            WaveFieldLib.RMatrix* retval = (WaveFieldLib.RMatrix*)global::Module1.@new(16);
+            WaveFieldLib.RMatrix* memory = (WaveFieldLib.RMatrix*)global::Module1.@new(16);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.pz(retval, dest._vector, source._vector);
+                if (memory != null) {
+                    memory = global::Module1.pz(memory, dest._vector, source._vector);
                     constructed = true;
                 } else {
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 16);
+                if (!constructed) {
+                    global::Module1.delete(memory, 16);
                 }
             }
 
-            _rmatrix = retval;
+            _rmatrix = memory;
             global::System.GC.KeepAlive(this);
         }
         
@@ -1191,23 +1191,23 @@ namespace Wfl
         /// </summary>
         public unsafe RMatrix()
         {
-            WaveFieldLib.RMatrix* retval = (WaveFieldLib.RMatrix*)global::Module1.@new(16);
+            WaveFieldLib.RMatrix* memory = (WaveFieldLib.RMatrix*)global::Module1.@new(16);
             bool constructed = false;
             try {
-                if ((retval != null)) {
-                    retval = global::Module1.pz(retval);
+                if (memory != null) {
+                    memory = global::Module1.pz(memory);
                     constructed = true;
                 } else {
-                    retval = null;
+                    memory = null;
                     constructed = true;
                 }
             } finally {
-                if ((constructed == false)) {
-                    global::Module1.delete(retval, 16);
+                if (!constructed) {
+                    global::Module1.delete(memory, 16);
                 }
             }
 
-            _rmatrix = retval;
+            _rmatrix = memory;
             global::System.GC.KeepAlive(this);
         }
         private void Delete()
@@ -1217,7 +1217,7 @@ namespace Wfl
         private unsafe void DeleteImpl()
         {
             WaveFieldLib.RMatrix* rmatrix = _rmatrix;
-            if ((rmatrix != null)) {
+            if (rmatrix != null) {
                 // Unlike the other wrappers, this runs the native destructor je before freeing the
                 // memory. The field is cleared even when it was already null.
                 global::Module1.je(rmatrix);
