@@ -62,17 +62,15 @@ namespace Wfl
 
         private unsafe void ReleaseNative()
         {
-            WaveFieldLib.WaveField* field;
             // The field is read into a local first. The pointer is cleared only after both native
             // calls return.
-            WaveFieldLib.WaveField* current = this._wavefield;
+            WaveFieldLib.WaveField* field = this._wavefield;
             // A null pointer means the field was never created or was already released. Skipping
             // it makes a second Dispose, or a finalizer after Dispose, do nothing.
-            if (current != null)
+            if (field != null)
             {
-                field = current;
                 Module1.za(field);
-                Module1.delete(field, 0xb0L);
+                Module1.delete(field, 176);
                 // The pointer is cleared as soon as it has been released, so no later member call
                 // or Dispose works on freed memory.
                 this._wavefield = null;
@@ -85,7 +83,7 @@ namespace Wfl
         /// <summary>A field of the library defaults; its FieldParam and Plane parts point into it.</summary>
         public unsafe WaveField()
         {
-            WaveFieldLib.WaveField* field = (WaveFieldLib.WaveField*)Module1.@new(0xb0L);
+            WaveFieldLib.WaveField* field = (WaveFieldLib.WaveField*)Module1.@new(176);
             this._wavefield = Module1.ConstructWaveField(field);
             this._fieldparam = (WaveFieldLib.FieldParam*)field;
             this._plane = (WaveFieldLib.Plane*)field;
@@ -129,10 +127,10 @@ namespace Wfl
             // The zero-valued Complex is only a carrier. Its inner _complex is replaced at once by
             // the pointer the native call returns, so the result refers to native memory owned by
             // this field. It is valid only while this WaveField is alive and not disposed.
-            Complex result1 = new Complex(0f, 0f);
-            result1._complex = Module1.yw(this._wavefield);
+            Complex result = new Complex(0f, 0f);
+            result._complex = Module1.yw(this._wavefield);
             GC.KeepAlive(this);
-            return result1;
+            return result;
         }
 
         public unsafe WaveField Clear()
@@ -148,10 +146,10 @@ namespace Wfl
         /// </summary>
         public unsafe WaveField CopyParam(WaveField source)
         {
-            WaveField field1 = new WaveField();
-            Module1.yu(((WaveFieldLib.FieldParam*) field1._wavefield), ((WaveFieldLib.FieldParam*) source._wavefield));
+            WaveField copy = new WaveField();
+            Module1.yu(((WaveFieldLib.FieldParam*) copy._wavefield), ((WaveFieldLib.FieldParam*) source._wavefield));
             GC.KeepAlive(this);
-            return field1;
+            return copy;
         }
 
         /// <summary>
@@ -160,10 +158,10 @@ namespace Wfl
         /// </summary>
         public unsafe WaveField CopyParamAll(WaveField source)
         {
-            WaveField field1 = new WaveField();
-            Module1.yt(((WaveFieldLib.FieldParam*) field1._wavefield), ((WaveFieldLib.FieldParam*) source._wavefield));
+            WaveField copy = new WaveField();
+            Module1.yt(((WaveFieldLib.FieldParam*) copy._wavefield), ((WaveFieldLib.FieldParam*) source._wavefield));
             GC.KeepAlive(this);
-            return field1;
+            return copy;
         }
 
         /// <summary>
@@ -247,44 +245,44 @@ namespace Wfl
             // The native call returns a pointer to a float, and the value is read through it here.
             // The result is a single-precision copy, so later changes to the field do not affect
             // it. GetReal and GetImag return double values instead.
-            float num1 = *Module1.yk(this._wavefield, i, j);
+            float result = *Module1.yk(this._wavefield, i, j);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe float Imag(int i, int j)
         {
-            float num1 = *Module1.yj(this._wavefield, i, j);
+            float result = *Module1.yj(this._wavefield, i, j);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetReal(int i, int j)
         {
-            double num1 = Module1.yi(this._wavefield, i, j);
+            double result = Module1.yi(this._wavefield, i, j);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetImag(int i, int j)
         {
-            double num1 = Module1.yh(this._wavefield, i, j);
+            double result = Module1.yh(this._wavefield, i, j);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAmplitude(int i, int j)
         {
-            double num1 = Module1.yg(this._wavefield, i, j);
+            double result = Module1.yg(this._wavefield, i, j);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetIntensity(int i, int j)
         {
-            double num1 = Module1.ye(this._wavefield, i, j);
+            double result = Module1.ye(this._wavefield, i, j);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe WaveField SetReal(int i, int j, double val)
@@ -1165,106 +1163,106 @@ namespace Wfl
 
         public unsafe double GetSquareSum()
         {
-            double num1 = Module1.tt(this._wavefield);
+            double result = Module1.tt(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetSquareSumWhole()
         {
-            double num1 = Module1.ts(this._wavefield);
+            double result = Module1.ts(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetSquareAverage()
         {
-            double num1 = Module1.tr(this._wavefield);
+            double result = Module1.tr(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAbsoluteSum()
         {
-            double num1 = Module1.tq(this._wavefield);
+            double result = Module1.tq(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAmplitudeSum()
         {
-            double num1 = Module1.tp(this._wavefield);
+            double result = Module1.tp(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAbsoluteAverage()
         {
-            double num1 = Module1.WaveFieldGetValue(this._wavefield);
+            double result = Module1.WaveFieldGetValue(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAmplitudeAverage()
         {
-            double num1 = Module1.tn(this._wavefield);
+            double result = Module1.tn(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAbsoluteMax()
         {
-            double num1 = Module1.tm(this._wavefield);
+            double result = Module1.tm(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAmplitudeMax()
         {
-            double num1 = Module1.tl(this._wavefield);
+            double result = Module1.tl(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAmplitudeMaxWhole()
         {
-            double num1 = Module1.tk(this._wavefield);
+            double result = Module1.tk(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetAmplitudeVariance()
         {
-            double num1 = Module1.tj(this._wavefield);
+            double result = Module1.tj(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetSnr(WaveField signal, ComplexDouble scaleFactor)
         {
-            double num1 = Module1.tg(this._wavefield, signal._wavefield, scaleFactor._complexdouble);
+            double result = Module1.tg(this._wavefield, signal._wavefield, scaleFactor._complexdouble);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetEnergyRatioInWindow()
         {
-            double num1 = Module1.tf(this._wavefield);
+            double result = Module1.tf(this._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe double GetOverlapFactor(WaveField signal)
         {
-            double num1 = Module1.te(this._wavefield, signal._wavefield);
+            double result = Module1.te(this._wavefield, signal._wavefield);
             GC.KeepAlive(this);
-            return num1;
+            return result;
         }
 
         public unsafe WaveField CreateRealHistogram()
         {
-            // The default histogram size is 0x200, which is 512.
-            Module1.td(this._wavefield, 0x200);
+            // The default histogram size is 512.
+            Module1.td(this._wavefield, 512);
             GC.KeepAlive(this);
             return this;
         }
