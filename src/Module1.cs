@@ -57,12 +57,6 @@ internal partial class Module1
     internal static unsafe void NativeDeallocateSized(void* p0, ulong p1) => NativeMemory.Free(p0);
 
     [SuppressUnmanagedCodeSecurityAttribute]
-    internal static unsafe double WaveFieldGetValue(WaveFieldLib.WaveField* p0) => GetAbsoluteAverage(p0);
-
-    [SuppressUnmanagedCodeSecurityAttribute]
-    internal static unsafe WaveFieldLib.WaveField* WaveFieldAt(WaveFieldLib.WaveField* p0, double p1, double p2) => ScaledFft(p0, p1, p2);
-
-    [SuppressUnmanagedCodeSecurityAttribute]
     internal static unsafe void NativeFreeRaw(void* p0) => NativeMemory.Free(p0);
 
     /// <summary>C run-time exit cleanup: flushes every C stream.</summary>

@@ -1023,7 +1023,7 @@ namespace Wfl
 
         public unsafe WaveField ScaledFft(double scx, double scy)
         {
-            Module1.WaveFieldAt(this._wavefield, scx, scy);
+            Module1.ScaledFft(this._wavefield, scx, scy);
             GC.KeepAlive(this);
             return this;
         }
@@ -1198,7 +1198,7 @@ namespace Wfl
 
         public unsafe double GetAbsoluteAverage()
         {
-            double result = Module1.WaveFieldGetValue(this._wavefield);
+            double result = Module1.GetAbsoluteAverage(this._wavefield);
             GC.KeepAlive(this);
             return result;
         }
