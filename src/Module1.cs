@@ -12,10 +12,10 @@ internal partial class Module1
     internal static int UnloadGuard;
 
     [FixedAddressValueTypeAttribute]
-    internal static e.Progress StartupProgress;
+    internal static CrtImplementationDetails.Progress StartupProgress;
 
     [FixedAddressValueTypeAttribute]
-    internal static e.Progress RegistrationProgress;
+    internal static CrtImplementationDetails.Progress RegistrationProgress;
 
     [FixedAddressValueTypeAttribute]
     internal static int UnloadEventsRegistered;
@@ -24,10 +24,10 @@ internal partial class Module1
     internal static bool NativeStarted;
 
     [FixedAddressValueTypeAttribute]
-    internal static e.Progress InitProgress;
+    internal static CrtImplementationDetails.Progress InitProgress;
 
     [FixedAddressValueTypeAttribute]
-    internal static e.Progress UnloadProgress;
+    internal static CrtImplementationDetails.Progress UnloadProgress;
 
     [FixedAddressValueTypeAttribute]
     internal static unsafe delegate*<void>* __onexitend_app_domain;
@@ -111,22 +111,22 @@ internal partial class Module1
 
     internal static void ThrowNestedLoadFailure(System.Exception innerException, System.Exception nestedException)
     {
-        throw new e.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadError(string errorMessage)
     {
-        throw new e.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadErrorWithInner(string errorMessage, Exception innerException)
     {
-        throw new e.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterUnloadHandler(EventHandler handler)
     {
-        e.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [return:
@@ -188,26 +188,26 @@ internal partial class Module1
 
     internal static void ResetInitProgress()
     {
-        InitProgress = default(e.Progress);
+        InitProgress = default(CrtImplementationDetails.Progress);
     }
 
     internal static void ResetStartupProgress()
     {
-        StartupProgress = default(e.Progress);
+        StartupProgress = default(CrtImplementationDetails.Progress);
     }
 
     internal static void ResetUnloadProgress()
     {
-        UnloadProgress = default(e.Progress);
+        UnloadProgress = default(CrtImplementationDetails.Progress);
     }
 
     internal static void ResetRegistrationProgress()
     {
-        RegistrationProgress = default(e.Progress);
+        RegistrationProgress = default(CrtImplementationDetails.Progress);
     }
 
     [SecuritySafeCriticalAttribute]
-    internal static unsafe void InitializeDefaultAppDomain(e.LanguageSupport* a)
+    internal static unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* a)
     {
         // The message is stored before the step runs so that, if fu throws, LoadNativeModule
         // reports which phase failed.
@@ -217,7 +217,7 @@ internal partial class Module1
 
     [SecurityCriticalAttribute]
     [DebuggerStepThroughAttribute]
-    internal static unsafe void RegisterUnloadEvents(e.LanguageSupport* a)
+    internal static unsafe void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* a)
     {
         // As above, the message names this phase in case registration throws.
         SetFailureMessage((FixedBlock8*)a, "The C++ module failed to load during registration for the unload events.\n");
@@ -270,7 +270,7 @@ internal partial class Module1
     [DebuggerStepThroughAttribute]
     [ReliabilityContractAttribute(Consistency.WillNotCorruptState, Cer.Success)]
     [SecurityCriticalAttribute]
-    internal static unsafe void CleanupAfterFailure(e.LanguageSupport* a, Exception innerException)
+    internal static unsafe void CleanupAfterFailure(CrtImplementationDetails.LanguageSupport* a, Exception innerException)
     {
         try
         {
@@ -294,7 +294,7 @@ internal partial class Module1
     }
 
     [SecurityCriticalAttribute]
-    internal static unsafe e.LanguageSupport* CreateLanguageSupport(e.LanguageSupport* a)
+    internal static unsafe CrtImplementationDetails.LanguageSupport* CreateLanguageSupport(CrtImplementationDetails.LanguageSupport* a)
     {
         // Allocates an empty GCHandle whose pointer is written into the first 8 bytes of a; it
         // later holds the current failure message and must be freed with DestroyLanguageSupport.
@@ -303,7 +303,7 @@ internal partial class Module1
     }
 
     [SecurityCriticalAttribute]
-    internal static unsafe void DestroyLanguageSupport(e.LanguageSupport* a)
+    internal static unsafe void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* a)
     {
         FreeHandle((FixedBlock8*)a);
     }
@@ -311,7 +311,7 @@ internal partial class Module1
     [DebuggerStepThroughAttribute]
     [SecurityCriticalAttribute]
     [ReliabilityContractAttribute(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static unsafe void LoadNativeModule(e.LanguageSupport* a)
+    internal static unsafe void LoadNativeModule(CrtImplementationDetails.LanguageSupport* a)
     {
         var counted = false;
         // The increment sits in a finally inside a constrained region so a thread abort cannot
@@ -510,7 +510,7 @@ internal partial class Module1
     [DebuggerStepThroughAttribute]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        ModuleHandle moduleHandle = typeof(e.ThisModule).Module.ModuleHandle;
+        ModuleHandle moduleHandle = typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
         return moduleHandle;
     }
 

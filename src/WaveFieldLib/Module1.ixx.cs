@@ -386,7 +386,7 @@ internal struct FixedBlock8
 		private long _pPersonality;
 }
 
-namespace e
+namespace CrtImplementationDetails
 {
 		[global::System.Runtime.InteropServices.StructLayout(LayoutKind.Sequential, Size = 8)]
 		[global::System.Runtime.CompilerServices.NativeCppClass]
@@ -397,7 +397,7 @@ namespace e
 }
 
 
-namespace e
+namespace CrtImplementationDetails
 {
     [Serializable]
     internal class ModuleLoadException: global::System.Exception
@@ -421,7 +421,7 @@ namespace e
     }
 }
 
-namespace e
+namespace CrtImplementationDetails
 {
     [Serializable]
     internal class ModuleLoadExceptionHandlerException: ModuleLoadException
@@ -498,7 +498,7 @@ namespace e
 
 }
 
-namespace e
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// Stack of shutdown handlers that all run together when the AppDomain unloads or the process
@@ -537,7 +537,7 @@ namespace e
         {
             // The lock must exist before the instance that registers handlers using it.
             ModuleUninitializer._lock = new System.Object();
-            ModuleUninitializer._ModuleUninitializer = new global::e.ModuleUninitializer();
+            ModuleUninitializer._ModuleUninitializer = new global::CrtImplementationDetails.ModuleUninitializer();
         }
 
         [global::System.Security.SecuritySafeCritical]

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 // Module plumbing that Module1.cs uses: its state, its small types and the native memory.
 
-namespace e
+namespace CrtImplementationDetails
 {
     /// <summary>How far one phase of module start or stop has come.</summary>
     internal struct Progress { }
@@ -55,7 +55,7 @@ internal partial class Module1
         cq = true;
     }
 
-    internal static unsafe void gi(e.LanguageSupport* a)
+    internal static unsafe void gi(CrtImplementationDetails.LanguageSupport* a)
     {
         InitializeDefaultAppDomain(a);
         RegisterUnloadEvents(a);
