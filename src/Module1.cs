@@ -211,7 +211,7 @@ internal partial class Module1
     {
         // The message is stored before the step runs so that, if fu throws, LoadNativeModule
         // reports which phase failed.
-        SetFailureMessage((FixedBlock8*)a, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetFailureMessage((gcroot*)a, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         fu();
     }
 
@@ -220,7 +220,7 @@ internal partial class Module1
     internal static unsafe void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* a)
     {
         // As above, the message names this phase in case registration throws.
-        SetFailureMessage((FixedBlock8*)a, "The C++ module failed to load during registration for the unload events.\n");
+        SetFailureMessage((gcroot*)a, "The C++ module failed to load during registration for the unload events.\n");
         RegisterUnloadHandler(new System.EventHandler(OnDomainUnload));
     }
 
@@ -298,14 +298,14 @@ internal partial class Module1
     {
         // Allocates an empty GCHandle whose pointer is written into the first 8 bytes of a; it
         // later holds the current failure message and must be freed with DestroyLanguageSupport.
-        AllocHandle((FixedBlock8*)a);
+        AllocHandle((gcroot*)a);
         return a;
     }
 
     [SecurityCriticalAttribute]
     internal static unsafe void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* a)
     {
-        FreeHandle((FixedBlock8*)a);
+        FreeHandle((gcroot*)a);
     }
 
     [DebuggerStepThroughAttribute]
@@ -320,7 +320,7 @@ internal partial class Module1
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            SetFailureMessage((FixedBlock8*)a, "The C++ module failed to load.\n");
+            SetFailureMessage((gcroot*)a, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try {}
             finally
@@ -338,7 +338,7 @@ internal partial class Module1
             }
             // The message read back is the last one set, so it names the phase that was running
             // when gi failed.
-            ThrowModuleLoadErrorWithInner(GetFailureMessage((FixedBlock8*)a), ex0);
+            ThrowModuleLoadErrorWithInner(GetFailureMessage((gcroot*)a), ex0);
         }
         catch
         {
@@ -346,12 +346,12 @@ internal partial class Module1
             {
                 CleanupAfterFailure(a, null);
             }
-            ThrowModuleLoadErrorWithInner(GetFailureMessage((FixedBlock8*)a), null);
+            ThrowModuleLoadErrorWithInner(GetFailureMessage((gcroot*)a), null);
         }
     }
 
     [SecuritySafeCriticalAttribute]
-    internal static unsafe string GetFailureMessage(FixedBlock8* a)
+    internal static unsafe string GetFailureMessage(gcroot* a)
     {
         // The first 8 bytes of the block hold the GCHandle made by AllocHandle; reading it after
         // FreeHandle is not valid, because the slot is then zero.
@@ -362,7 +362,7 @@ internal partial class Module1
 
     [DebuggerStepThroughAttribute]
     [SecurityCriticalAttribute]
-    internal static unsafe FixedBlock8* SetFailureMessage(FixedBlock8* a, string t)
+    internal static unsafe gcroot* SetFailureMessage(gcroot* a, string t)
     {
         var handlePointer = new IntPtr(*(long*)a);
         var handle = (GCHandle)handlePointer;
@@ -372,7 +372,7 @@ internal partial class Module1
 
     [DebuggerStepThroughAttribute]
     [SecurityCriticalAttribute]
-    internal static unsafe void FreeHandle(FixedBlock8* a)
+    internal static unsafe void FreeHandle(gcroot* a)
     {
         var handlePointer = new IntPtr(*(long*)a);
         var handle = (GCHandle)handlePointer;
@@ -382,7 +382,7 @@ internal partial class Module1
 
     [DebuggerStepThroughAttribute]
     [SecuritySafeCriticalAttribute]
-    internal static unsafe FixedBlock8* AllocHandle(FixedBlock8* a)
+    internal static unsafe gcroot* AllocHandle(gcroot* a)
     {
         // A handle to null reserves the slot; SetFailureMessage fills in its target later.
         IntPtr handlePointer = (IntPtr)GCHandle.Alloc(null);

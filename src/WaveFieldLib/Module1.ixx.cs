@@ -381,9 +381,9 @@ internal struct _s__ThrowInfo
 
 [global::System.Runtime.InteropServices.StructLayout(LayoutKind.Sequential, Size = 8)]
 [global::System.Runtime.CompilerServices.NativeCppClass]
-internal struct FixedBlock8
+internal struct gcroot
 {
-		private long _pPersonality;
+		private long _handle;
 }
 
 namespace CrtImplementationDetails
