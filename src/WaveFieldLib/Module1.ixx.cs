@@ -52,7 +52,7 @@ namespace WaveFieldLib
     {
         private long _data;
         [global::System.Runtime.CompilerServices.SpecialName]
-        public static unsafe void ConstructRaw(WaveFieldLib.RMatrix* matrix)
+        public static unsafe void Destruct(WaveFieldLib.RMatrix* matrix)
         {
             global::Module1.je(matrix);
         }
