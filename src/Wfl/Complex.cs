@@ -98,7 +98,7 @@ namespace Wfl
         {
             get
             {
-                double result = ( global::Module1.kn(this._complex));
+                double result = global::Module1.kn(this._complex);
                   GC.KeepAlive(this);
                 return result;
             }
@@ -113,7 +113,7 @@ namespace Wfl
         {
             get
             {
-                double result =( global::Module1.km(this._complex));
+                double result = global::Module1.km(this._complex);
                 GC.KeepAlive(this);
                 return result;
             }
